@@ -5,7 +5,8 @@ using System.Drawing;
 
 using MyXaml.Core;
 using MyXaml.DockingManager;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
+using DockWindow = MyXaml.DockingManager.DockWindow;
 using System.Diagnostics;
 
 namespace WinFormsUIDockingManager
@@ -31,6 +32,7 @@ namespace WinFormsUIDockingManager
             this.form = form;
             dockMgr = new DockPanel();
             dockMgr.Dock = DockStyle.Fill;
+            dockMgr.Theme = new VS2005Theme();
             form.Controls.Add(dockMgr);
         }
 
@@ -40,9 +42,9 @@ namespace WinFormsUIDockingManager
         // ===========================================================
         public override void CreateAll()
         {
-            // Walks the list backwards so that documents end up tabbed in left-to-right order, the
-            // same as Load.
-            for (int i = DockWindows.Count - 1; i >= 0; i--)
+            // Walks the list in order, since each window is added at the end of its pane, so that
+            // documents end up tabbed in left-to-right order, the same as Load.
+            for (int i = 0; i < DockWindows.Count; i++)
             {
                 DockWindow win = (DockWindow)DockWindows[i];
                 Create(win);
@@ -55,6 +57,11 @@ namespace WinFormsUIDockingManager
             // again until none are left.
             while (dockMgr.Panes.Count > 0)
             {
+                // An auto-hide pane has no active content until it is shown.
+                if (GetAutoHide(dockMgr.Panes[0].DockState))
+                {
+                    dockMgr.ActiveAutoHideContent = dockMgr.Panes[0].Contents[0];
+                }
                 dockMgr.Panes[0].CloseActiveContent();
             }
         }
@@ -74,7 +81,7 @@ namespace WinFormsUIDockingManager
             dc.Text = win.Caption;
             dc.DockPanel = dockMgr;
             // Stays hidden while its pane is chosen or created below; only after that is it shown
-            // on line 105.
+            // on line 116.
             dc.IsHidden = true;
 
             dc.Closed += new EventHandler(OnDockContentClosed);
@@ -86,7 +93,7 @@ namespace WinFormsUIDockingManager
             // auto-hide setting is tabbed into that single pane.
             if (panes.Contains(dockLocation) == false)
             {
-                dp = new DockPane(dc, dockLocation, true);
+                dp = dockMgr.Theme.Extender.DockPaneFactory.CreateDockPane(dc, dockLocation, true);
                 panes.Add(dockLocation, dp);
             }
             else
@@ -98,7 +105,7 @@ namespace WinFormsUIDockingManager
                 //
                 if (dp.DockPanel == null)
                 {
-                    dp = new DockPane(dc, dockLocation, true);
+                    dp = dockMgr.Theme.Extender.DockPaneFactory.CreateDockPane(dc, dockLocation, true);
                     panes[dockLocation] = dp;
                 }
                 else
@@ -183,8 +190,8 @@ namespace WinFormsUIDockingManager
         {
             ArrayList windows = Deserialize(fn);
 
-            // NOTE: process right->left to keep documents in left->right order
-            for (int i = windows.Count - 1; i >= 0; i--)
+            // NOTE: process left->right to keep documents in left->right order
+            for (int i = 0; i < windows.Count; i++)
             {
                 DockWindow win = (DockWindow)windows[i];
                 Create(win);
@@ -230,7 +237,7 @@ namespace WinFormsUIDockingManager
             {
                 // Document panes are skipped here and written after all tool windows by the second
                 // loop.
-                if ((dp.DockState == DockState.Document) == false && dp.IsHidden == false)
+                if ((dp.DockState == DockState.Document) == false && dp.DisplayingContents.Count > 0)
                 {
                     if (dp.DockState != DockState.Float)
                     {
