@@ -25,7 +25,7 @@ namespace WinFormsUIDockingManager
             panes = new Hashtable();
         }
 
-        // IDockingManager
+        // IDockManager
 
         public override void Initialize(Form form)
         {
@@ -80,8 +80,7 @@ namespace WinFormsUIDockingManager
             dc.Controls.Add(content);
             dc.Text = win.Caption;
             dc.DockPanel = dockMgr;
-            // Stays hidden while its pane is chosen or created below; only after that is it shown
-            // on line 116.
+            // Stays hidden while its pane is chosen or created below; only after that is it shown.
             dc.IsHidden = true;
 
             dc.Closed += new EventHandler(OnDockContentClosed);
@@ -128,7 +127,7 @@ namespace WinFormsUIDockingManager
         }
 
         //
-        // Convert the MYXAML eDockSite value to a WeifenLuo.WinFormsUO.DockState
+        // Convert the MyXaml DockSite edge to a WeifenLuo.WinFormsUI.Docking.DockState
         //
         // =====================================================
         protected DockState GetDockLocation(DockSite site)
