@@ -141,19 +141,19 @@ namespace WinFormsUIDockingManager
                     // The portion is the site width as a fraction of the form's client width: a
                     // 200 pixel site on an 800 pixel form gives 0.25. Every window on this edge
                     // overwrites it, so the last one created wins.
-                    dockMgr.DockLeftPortion = ((double)site.Width / (double)form.ClientSize.Width);
+                    dockMgr.DockLeftPortion = (double)site.Width / form.ClientSize.Width;
                     break;
                 case DockEdge.Right:
                     location = (site.AutoHide == true ? DockState.DockRightAutoHide : DockState.DockRight);
-                    dockMgr.DockRightPortion = ((double)site.Width / (double)form.ClientSize.Width);
+                    dockMgr.DockRightPortion = (double)site.Width / form.ClientSize.Width;
                     break;
                 case DockEdge.Top:
                     location = (site.AutoHide == true ? DockState.DockTopAutoHide : DockState.DockTop);
-                    dockMgr.DockTopPortion = ((double)site.Height / (double)form.ClientSize.Height);
+                    dockMgr.DockTopPortion = (double)site.Height / form.ClientSize.Height;
                     break;
                 case DockEdge.Bottom:
                     location = (site.AutoHide == true ? DockState.DockBottomAutoHide : DockState.DockBottom);
-                    dockMgr.DockBottomPortion = ((double)site.Height / (double)form.ClientSize.Height);
+                    dockMgr.DockBottomPortion = (double)site.Height / form.ClientSize.Height;
                     break;
                 case DockEdge.Floating:
                     location = DockState.Float;
